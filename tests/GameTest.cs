@@ -1,0 +1,45 @@
+// Each test starts the example as a player does, with a prefs file of its own. The engine is
+// static state, so the tests run one at a time.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	readonly string prefs = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+
+	protected GameTest ()
+	{
+		Environment.SetEnvironmentVariable("UNITY_PREFS", prefs);
+		Title.skipTitle = Title.skipSelect = false;
+	}
+
+	/// <summary>Starts the game; the progress given is stored first, as a returning player's.</summary>
+	protected string Start (params (string tier, int level)[] progress)
+	{
+		if (progress.Length > 0)
+		{
+			PlayerPrefs.SetInt("Returning", 1);
+			Array.ForEach(progress, p => PlayerPrefs.SetInt(p.tier, p.level));
+		}
+
+		Host.Start();
+		return Host.Describe();
+	}
+
+	/// <summary>Types the commands and returns the line printed after the last.</summary>
+	protected static string Run (params string[] commands)
+	{
+		string line = null;
+		Array.ForEach(commands, command => line = Host.Run(command));
+		return line;
+	}
+
+	public void Dispose ()
+	{
+		File.Delete(prefs);
+	}
+}
