@@ -140,6 +140,8 @@ public static class Scenes
 		script.tileType = type;
 		script.attachedTraps = new Trap[0];
 		script.attachedTiles = new TileScript[0];
+		script.stepOnSound = Clip("stepOn");
+		script.stepOffSound = Clip("stepOff");
 
 		if (type == TileType.Switch)
 		{

@@ -30,6 +30,14 @@ public abstract class GameTest : IDisposable
 		return Host.Describe();
 	}
 
+	/// <summary>Clicks from the title to a Tutorial level, waits for it to fade in and presses a key
+	/// to end the intro where there is one.</summary>
+	protected string Play (string level, int stored = 1)
+	{
+		Start(("Tutorial", stored));
+		return Run("wait 3", "click Play", "click Tutorial", "click " + level, "wait 5", "key x");
+	}
+
 	/// <summary>Types the commands and returns the line printed after the last.</summary>
 	protected static string Run (params string[] commands)
 	{
