@@ -23,11 +23,14 @@ public static class Scenes
 	{
 		Application.scenes["FrontEnd"] = FrontEnd;
 		Application.scenes["Tutorial01"] = Tutorial01;
+		Application.scenes["Tutorial02"] = Tutorial02;
+		Application.scenes["Tutorial03"] = Tutorial03;
 	}
 
-	static GameObject Obj (string name, Vector3 localPosition, GameObject parent = null, string tag = "Untagged")
+	static GameObject Obj (string name, Vector3 localPosition, GameObject parent = null, string tag = "Untagged", float heading = 0)
 	{
 		var obj = new GameObject(name) { tag = tag };
+		obj.transform.Rotate(new Vector3(0, heading, 0));
 
 		if (parent)
 		{
@@ -93,8 +96,8 @@ public static class Scenes
 	}
 
 	/// <summary>What every level holds: camera, GameLogic with its controls, and the player prefab
-	/// under an inactive holder.</summary>
-	static void Level (string introText1, string introText2 = "", string introText3 = "")
+	/// under an inactive holder, which is returned for the level's other prefabs.</summary>
+	static GameObject Level (string introText1, string introText2 = "", string introText3 = "")
 	{
 		Camera(false);
 		GameObject logicObject = Obj("GameLogic", Vector3.zero), buttons = Obj("Controls", Vector3.zero);
@@ -128,13 +131,13 @@ public static class Scenes
 		logic.introText1 = introText1;
 		logic.introText2 = introText2;
 		logic.introText3 = introText3;
+		return prefabs;
 	}
 
 	/// <summary>A 1x1x1 tile on layer 8 with its top at y 0.5, so the player stands at y 1.</summary>
-	static TileScript Tile (float x, float z, TileType type = TileType.Solid, string name = "Tile")
+	static TileScript Tile (float x, float z, TileType type = TileType.Solid, string name = null)
 	{
-		GameObject tile = Box(name, new Vector3(x, 0, z));
-		tile.layer = 8;
+		GameObject tile = Blocker(x, 0, z, name ?? type + "Tile");
 		tile.AddComponent<Renderer>();
 		TileScript script = Add<TileScript>(tile);
 		script.tileType = type;
@@ -147,16 +150,28 @@ public static class Scenes
 		{
 			// Turned so that the tile's local z, along which its plate moves, is world up.
 			tile.transform.Rotate(new Vector3(-90, 0, 0));
+		}
+
+		if (type == TileType.Switch || type == TileType.Lever)
+		{
 			Obj("Switch", new Vector3(0, 0, 0.36f), tile);
 		}
 
 		return script;
 	}
 
+	static GameObject Blocker (float x, float y, float z, string name = "Blocker")
+	{
+		GameObject box = Box(name, new Vector3(x, y, z));
+		box.layer = 8;
+		return box;
+	}
+
 	/// <summary>The start tile, tiles along z, the ankh over the tile before the ankh tile, the ankh
 	/// tile, one more tile and the lift; null leaves a gap.</summary>
-	static void Path (float startZ, params TileType?[] middle)
+	static TileScript[] Path (float startZ, params TileType?[] middle)
 	{
+		var tiles = new List<TileScript>();
 		Tile(0, startZ, TileType.Solid, "TileStart").gameObject.tag = "StartTile";
 		float z = startZ;
 
@@ -164,20 +179,17 @@ public static class Scenes
 		{
 			z++;
 
-			if (type.HasValue)
-			{
-				Tile(0, z, type.Value);
-			}
+			tiles.Add(type.HasValue ? Tile(0, z, type.Value) : null);
 		}
 
 		Obj("Ankh", new Vector3(0, 1, z), null, "Goal");
-		Tile(0, z + 1, TileType.Switch).ankhTile = true;
+		Tile(0, z + 1, TileType.Switch, "AnkhTile").ankhTile = true;
 		Tile(0, z + 2);
 
-		GameObject lift = Box("Lift", new Vector3(0, 0, z + 3));
-		lift.layer = 8;
+		GameObject lift = Blocker(0, 0, z + 3, "Lift");
 		Obj("Sounds", Vector3.zero, lift).AddComponent<AudioSource>();
 		lift.AddComponent<Lift>();
+		return tiles.ToArray();
 	}
 
 	/// <summary>The intro and the plain path: a gap to jump, the ankh, the ankh tile and the lift.</summary>
@@ -185,5 +197,121 @@ public static class Scenes
 	{
 		Level("Welcome to the tomb", "Walk with the stick, jump with the button", "Take the ankh, then ride the lift down");
 		Path(-3, TileType.Solid, TileType.Solid, null, TileType.Solid);
+	}
+
+	/// <summary>A trap facing the heading given, with a point for its effects; Spikes and Spinning
+	/// carry a killing tip, a bear trap its mesh.</summary>
+	static Trap TrapAt (Trap.TrapType type, float x, float y, float z, int dir = 1, float heading = 0)
+	{
+		GameObject obj = Obj(type.ToString(), new Vector3(x, y, z), null, "Untagged", heading);
+		Trap trap = Add<Trap>(obj);
+		trap.trapType = type;
+		trap.dir = dir;
+		trap.sound = Clip(type.ToString());
+		trap.effectOffset = Obj("Effect", Vector3.zero, obj).transform;
+
+		if (type == Trap.TrapType.Spikes || type == Trap.TrapType.Spinning)
+		{
+			Obj("Tip", new Vector3(type == Trap.TrapType.Spinning ? 1 : 0, 1, 0), obj).AddComponent<TrapTip>();
+		}
+
+		if (type == Trap.TrapType.BearTrap)
+		{
+			Obj("Mesh", Vector3.zero, obj).AddComponent<Animation>();
+		}
+
+		return trap;
+	}
+
+	/// <summary>An enemy at the player's height, with its animated children.</summary>
+	static Enemy EnemyAt (Enemy.EnemyType type, float x, float z, float heading, params string[] children)
+	{
+		GameObject obj = Obj(type.ToString(), new Vector3(x, 1, z), null, "Untagged", heading);
+
+		foreach (string child in children)
+		{
+			Obj(child, Vector3.zero, obj).AddComponent<Animation>();
+		}
+
+		Enemy enemy = Add<Enemy>(obj);
+		enemy.enemyType = type;
+		enemy.dir = 1;
+		enemy.soundA = Clip(type + "A");
+		enemy.soundB = Clip(type + "B");
+		return enemy;
+	}
+
+	/// <summary>One tile of every type on or beside the path: Fall, Post, a Switch raising spikes
+	/// beside it, a Fade tile, a Moving tile shuttling between blockers, a Lever raising the bridge.</summary>
+	static void Tutorial02 ()
+	{
+		Level("");
+		TileScript[] path = Path(-6, TileType.Fall, TileType.Post, TileType.Switch, TileType.Solid, TileType.Solid, TileType.Lever, TileType.Bridge, TileType.Solid);
+		Tile(1, -3);
+		path[2].attachedTraps = new[] { TrapAt(Trap.TrapType.Spikes, 1, 0, -3, -1) };
+		path[5].dir = 1;
+		path[5].clickSound = Clip("lever");
+		path[5].attachedTiles = new[] { path[6] };
+		path[6].dir = -1;
+
+		Tile(1, -2, TileType.Fade);
+		Blocker(-1, 0.5f, -3);
+		Blocker(-1, 0.5f, 2);
+		TileScript moving = Tile(-1, -1, TileType.Moving);
+		moving.transform.Rotate(new Vector3(90, 0, 0));
+		moving.dir = 1;
+	}
+
+	/// <summary>One trap and one enemy of every type, and the scenery. The switch fires a dart across
+	/// it and a boulder across the next tile; a bear trap lies on the path to be jumped.</summary>
+	static void Tutorial03 ()
+	{
+		GameObject prefabs = Level("");
+		TileScript[] path = Path(-6, TileType.Switch, TileType.Fall, TileType.Solid, TileType.Solid);
+
+		GameObject dart = Obj("Dart", Vector3.zero, prefabs);
+		Add<Dart>(dart).hitSound = Clip("dartHit");
+		GameObject boulder = Obj("Boulder", Vector3.zero, prefabs);
+		Obj("Mesh", Vector3.zero, boulder);
+		Obj("RollingSound", Vector3.zero, boulder).AddComponent<AudioSource>();
+		Boulder rolling = Add<Boulder>(boulder);
+		rolling.impactSound = Clip("impact");
+		rolling.rayDistance = 0.5f;
+
+		Trap dartTrap = TrapAt(Trap.TrapType.Dart, 5, 1, -5, 1, -90);
+		dartTrap.projectile = dart;
+		Tile(1, -4);
+		Tile(2, -4);
+		Trap boulderTrap = TrapAt(Trap.TrapType.Boulder, 2, 3, -4, 1, 90);
+		boulderTrap.projectile = boulder;
+		Tile(-1, -4);
+		path[0].attachedTraps = new[] { dartTrap, boulderTrap, TrapAt(Trap.TrapType.Spikes, -1, 0, -4, 1) };
+		TrapAt(Trap.TrapType.BearTrap, 0, 1, -3);
+
+		Trap swing = TrapAt(Trap.TrapType.Swing, 2, 0, 0);
+		swing.particle = Obj("Sparks", Vector3.zero, prefabs);
+		TrapAt(Trap.TrapType.Press, -2, 0, -2);
+		TrapAt(Trap.TrapType.Spinning, -2, 0, -1);
+
+		EnemyAt(Enemy.EnemyType.Spider, 1, -2, 0, "Spider");
+		EnemyAt(Enemy.EnemyType.Bat, 3, -2, 0, "Bat");
+		Tile(-2, 0);
+		Tile(-1, 0);
+		EnemyAt(Enemy.EnemyType.Mummy, -2, 0, 90, "Tomb", "Mesh");
+
+		for (int x = 1; x <= 4; x++)
+		{
+			Tile(x, -1);
+		}
+
+		EnemyAt(Enemy.EnemyType.Ancient, 3, -1, 90, "Mesh");
+		EnemyAt(Enemy.EnemyType.Ghost, -3, 2, 0, "Ghost");
+
+		Obj("Cage", new Vector3(3, 2, 2)).AddComponent<Cage>();
+		Obj("Corpse", new Vector3(0.3f, 0.6f, -4)).AddComponent<Corpse>();
+		Obj("Fire", new Vector3(-1, 1, 1)).AddComponent<Renderer>().gameObject.AddComponent<Fire>();
+		Obj("Spin", new Vector3(1, 2, 1)).AddComponent<Spin>();
+		Tile(3, 2);
+		Obj("Scarab", new Vector3(3, 0.6f, 2)).AddComponent<Scarab>();
 	}
 }

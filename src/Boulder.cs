@@ -81,13 +81,13 @@ public class Boulder : MonoBehaviour
 				  CameraControl.shake = true;
 			      CameraControl.shakeTime = 0.25f;
                   CameraControl.shakeDistance = 0.002f;
-			    }			
-			
-				// These values run after the third-bounce block and overwrite its 0.002 shake
-				// distance with 0.005.
+			    }
+			    else
+			    {
 				CameraControl.shake = true;
 			    CameraControl.shakeTime = 0.25f;
                 CameraControl.shakeDistance = 0.005f;
+			    }
 
               }
               else

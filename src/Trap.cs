@@ -134,9 +134,7 @@ public class Trap : MonoBehaviour {
 					played = false;
 				}
 
-				// Due to && binding tighter than ||, played only guards the band below 2 degrees;
-				// above 358 the sound and particle can repeat every frame.
-				if (myTransform.eulerAngles.z > 358f || myTransform.eulerAngles.z < 2f && played == false) {
+				if ((myTransform.eulerAngles.z > 358f || myTransform.eulerAngles.z < 2f) && played == false) {
 
 					if (sound)
 						GetComponent<AudioSource>().PlayOneShot(sound);

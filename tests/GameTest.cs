@@ -38,6 +38,20 @@ public abstract class GameTest : IDisposable
 		return Run("wait 3", "click Play", "click Tutorial", "click " + level, "wait 5", "key x");
 	}
 
+	protected static Transform Find (string name) => GameObject.Find(name).transform;
+
+	protected static Transform player => GameObject.FindGameObjectWithTag("Player").transform;
+
+	/// <summary>Runs a frame at a time until the condition holds, for at most the seconds given.</summary>
+	protected static void WaitFor (Func<bool> condition, float seconds = 30)
+	{
+		for (float time = 0; !condition(); time += Host.FrameTime)
+		{
+			Assert.True(time < seconds, "waited " + seconds + " s");
+			Run("wait 0.03");
+		}
+	}
+
 	/// <summary>Types the commands and returns the line printed after the last.</summary>
 	protected static string Run (params string[] commands)
 	{

@@ -13,10 +13,6 @@ public class LevelTests : GameTest
 		"axis Vertical 0", "wait 3.5", "axis Vertical 1", "wait 0.8", "axis Vertical 0", "wait 8",
 	};
 
-	static Transform Find (string name) => GameObject.Find(name).transform;
-
-	static Transform player => GameObject.FindGameObjectWithTag("Player").transform;
-
 	[Fact]
 	public void TheLevelFadesInAndTheIntroHoldsPlayForTwoSeconds ()
 	{

@@ -136,7 +136,7 @@ namespace UnityEngine
 		{
 			float degrees = radians * Mathf.Rad2Deg % 360;
 			degrees = degrees < 0 ? degrees + 360 : degrees;
-			return degrees >= 360 ? 0 : degrees;
+			return degrees >= 360 || degrees == 0 ? 0 : degrees;
 		}
 	}
 
