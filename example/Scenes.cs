@@ -269,9 +269,9 @@ public static class Scenes
 		GameObject prefabs = Level("");
 		TileScript[] path = Path(-6, TileType.Switch, TileType.Fall, TileType.Solid, TileType.Solid);
 
-		GameObject dart = Obj("Dart", Vector3.zero, prefabs);
+		GameObject dart = Obj("Arrow", Vector3.zero, prefabs);
 		Add<Dart>(dart).hitSound = Clip("dartHit");
-		GameObject boulder = Obj("Boulder", Vector3.zero, prefabs);
+		GameObject boulder = Obj("Rock", Vector3.zero, prefabs);
 		Obj("Mesh", Vector3.zero, boulder);
 		Obj("RollingSound", Vector3.zero, boulder).AddComponent<AudioSource>();
 		Boulder rolling = Add<Boulder>(boulder);
