@@ -38,6 +38,10 @@ public abstract class GameTest : IDisposable
 		return Run("wait 3", "click Play", "click Tutorial", "click " + level, "wait 5", "key x");
 	}
 
+	/// <summary>From Tutorial03's start: over the switch, a jump over the bear trap past the ankh,
+	/// then across the ankh tile, which opens the exit.</summary>
+	protected static readonly string[] openTutorial03 = { "axis Vertical 1", "wait 1.4", "axis Vertical 0", "key l", "wait 2", "axis Vertical 1", "wait 1.4", "axis Vertical 0", "wait 1" };
+
 	protected static Transform Find (string name) => GameObject.Find(name).transform;
 
 	protected static Transform player => GameObject.FindGameObjectWithTag("Player").transform;

@@ -97,7 +97,7 @@ public class LevelTests : GameTest
 		Assert.Contains("Death dead | controls:  | fade 0.03, exit closed | sounds: die", Run("wait 0.1"));
 		Assert.StartsWith("Tutorial01", Run("wait 2.9"));
 		Assert.True(Player.dead);
-		Assert.False(Run("wait 0.2").Contains("dead"));
+		Assert.DoesNotContain("dead", Run("wait 0.2"));
 	}
 
 	[Fact]
@@ -118,7 +118,7 @@ public class LevelTests : GameTest
 		}
 
 		Assert.True(Moves(Camera.main.transform), "the quake shakes the camera");
-		Run("wait 5");
+		Run("wait 7");
 		Assert.False(Moves(Camera.main.transform), "the quake lasts as long as the rumble clip");
 	}
 

@@ -5,10 +5,6 @@ using Xunit;
 
 public class TrapTests : GameTest
 {
-	/// <summary>From Tutorial03's start: over the switch, a jump over the bear trap past the ankh,
-	/// then across the ankh tile, which opens the exit.</summary>
-	static readonly string[] openTutorial03 = { "axis Vertical 1", "wait 1.4", "axis Vertical 0", "key l", "wait 2", "axis Vertical 1", "wait 1.4", "axis Vertical 0", "wait 1" };
-
 	/// <summary>Runs frames for the seconds given, handing on the line printed after each.</summary>
 	static void Frames (float seconds, Action<string> afterEach)
 	{
