@@ -311,6 +311,7 @@ public static class Scenes
 		Obj("Corpse", new Vector3(0.3f, 0.6f, -4)).AddComponent<Corpse>();
 		Obj("Fire", new Vector3(-1, 1, 1)).AddComponent<Renderer>().gameObject.AddComponent<Fire>();
 		Obj("Spin", new Vector3(1, 2, 1)).AddComponent<Spin>();
+
 		for (int i = 0; i < 9; i++)
 		{
 			Tile(2 + i % 3, 2 + i / 3);

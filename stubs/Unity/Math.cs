@@ -168,13 +168,10 @@ namespace UnityEngine
 		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 	}
 
-	/// <summary>The GUI matrix: kept, not drawn with.</summary>
+	/// <summary>Only the GUI matrix, which nothing draws with here.</summary>
 	public struct Matrix4x4
 	{
-		public Vector3 position, scale;
-		public Quaternion rotation;
-
-		public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale) => new Matrix4x4 { position = position, rotation = rotation, scale = scale };
+		public static Matrix4x4 TRS(Vector3 position, Quaternion rotation, Vector3 scale) => new Matrix4x4();
 	}
 
 	public static class Mathf
