@@ -26,10 +26,23 @@ public static class Host
 		Frames(0);
 	}
 
+	const string usage = "commands: click NAME, key K, axis Vertical|Horizontal V, touch NAME X Y, tap NAME, release, wait S";
+
 	/// <summary>Runs one command and returns the line that shows the screen after it.</summary>
 	public static string Run (string command)
 	{
-		string[] words = command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		try
+		{
+			return Command(command.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries));
+		}
+		catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is KeyNotFoundException)
+		{
+			return usage;
+		}
+	}
+
+	static string Command (string[] words)
+	{
 		float Number (int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
 
 		switch (words[0])
@@ -68,7 +81,7 @@ public static class Host
 			Frames((int)Math.Round(Number(1) / FrameTime));
 			break;
 		default:
-			return "commands: click NAME, key K, axis Vertical|Horizontal V, touch NAME X Y, tap NAME, release, wait S";
+			return usage;
 		}
 
 		return Describe();
