@@ -9,6 +9,7 @@ using UnityEngine;
 public static class Host
 {
 	public const float FrameTime = 1 / 30f;
+	const string usage = "commands: click NAME, key K, axis Vertical|Horizontal V, touch NAME X Y, tap NAME, release, wait S";
 
 	static readonly string[] menus = { "TitleScreen", "DifficultySelect", "LevelSelect" };
 	static readonly string[] controls = { "JoystickControl", "JoystickButton", "JoystickButton2" };
@@ -25,8 +26,6 @@ public static class Host
 		Frames(0);
 		Frames(0);
 	}
-
-	const string usage = "commands: click NAME, key K, axis Vertical|Horizontal V, touch NAME X Y, tap NAME, release, wait S";
 
 	/// <summary>Runs one command and returns the line that shows the screen after it.</summary>
 	public static string Run (string command)
