@@ -11,15 +11,14 @@ public class EnemyTests : GameTest
 		Vector3 batStart = bat.position;
 		float ghostDistance = Vector3.Distance(ghost.position, player.position), lowest = 3, highest = 1, batFarthest = 0, batLowest = 1, batHighest = 1;
 
-		for (int frame = 0; frame < 216; frame++)
+		Frames(7.2f, line =>
 		{
-			Run("wait 0.03");
 			lowest = System.Math.Min(lowest, spider.position.y);
 			highest = System.Math.Max(highest, spider.position.y);
 			batFarthest = System.Math.Max(batFarthest, Vector3.Distance(bat.position, batStart));
 			batLowest = System.Math.Min(batLowest, bat.position.y);
 			batHighest = System.Math.Max(batHighest, bat.position.y);
-		}
+		});
 
 		Assert.Equal(1, lowest, 1);
 		Assert.Equal(3, highest, 1);

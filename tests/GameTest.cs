@@ -46,6 +46,15 @@ public abstract class GameTest : IDisposable
 
 	protected static Transform player => GameObject.FindGameObjectWithTag("Player").transform;
 
+	/// <summary>Runs a frame at a time for the seconds given, handing on the line printed after each.</summary>
+	protected static void Frames (float seconds, Action<string> afterEach)
+	{
+		for (int frame = 0; frame < Math.Round(seconds / Host.FrameTime); frame++)
+		{
+			afterEach(Run("wait 0.03"));
+		}
+	}
+
 	/// <summary>Runs a frame at a time until the condition holds, for at most the seconds given.</summary>
 	protected static void WaitFor (Func<bool> condition, float seconds = 30)
 	{

@@ -18,12 +18,11 @@ public class SceneryTests : GameTest
 		float scarabHeading = scarab.eulerAngles.y;
 		Assert.Equal(Find("FallTile"), corpse.parent);
 
-		for (int frame = 0; frame < 300; frame++)
+		Frames(10, line =>
 		{
-			Run("wait 0.03");
 			Assert.InRange(scarab.position.x, 1.5f, 4.5f);
 			Assert.InRange(scarab.position.z, 1.5f, 4.5f);
-		}
+		});
 
 		Assert.NotEqual(cageRotation, cage.rotation);
 		Assert.NotEqual(fireScale, fire.localScale);

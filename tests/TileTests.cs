@@ -50,14 +50,13 @@ public class TileTests : GameTest
 		GameObject fade = GameObject.Find("FadeTile");
 		int clearFrames = 0;
 
-		for (int frame = 0; frame < 180; frame++)
+		Frames(6, line =>
 		{
-			Run("wait 0.03");
 			bool clear = !fade.GetComponent<Collider>().enabled;
 			Assert.True(!clear || fade.GetComponent<Renderer>().material.color.a == 0);
 			Assert.NotEqual(clear, Physics.Raycast(fade.transform.position + Vector3.up, -Vector3.up, 2, 256));
 			clearFrames += clear ? 1 : 0;
-		}
+		});
 
 		Assert.InRange(clearFrames, 55, 65);
 		WaitFor(() => !fade.GetComponent<Collider>().enabled);

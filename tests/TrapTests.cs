@@ -5,15 +5,6 @@ using Xunit;
 
 public class TrapTests : GameTest
 {
-	/// <summary>Runs frames for the seconds given, handing on the line printed after each.</summary>
-	static void Frames (float seconds, Action<string> afterEach)
-	{
-		for (float time = 0; time < seconds; time += Host.FrameTime)
-		{
-			afterEach(Run("wait 0.03"));
-		}
-	}
-
 	[Fact]
 	public void SpikesDartsAndBouldersKill ()
 	{
