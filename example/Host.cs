@@ -12,7 +12,6 @@ public static class Host
 	const string usage = "commands: click NAME, key K, axis Vertical|Horizontal V, touch NAME X Y, tap NAME, release, wait S";
 
 	static readonly string[] menus = { "TitleScreen", "DifficultySelect", "LevelSelect" };
-	static readonly string[] controls = { "JoystickControl", "JoystickButton", "JoystickButton2" };
 	static readonly Dictionary<string, Touch> heldTouches = new Dictionary<string, Touch>();
 
 	public static void Start ()
@@ -122,7 +121,7 @@ public static class Host
 			state += GameLogic.onLift ? " on the lift" : "";
 			string animation = new[] { "Idle", "Walk", "Jump", "Death" }.FirstOrDefault(player.transform.Find("Mesh").GetComponent<Animation>().IsPlaying);
 			line.Add($"player {player.transform.position} heading {player.transform.eulerAngles.y:0} {animation}{state}");
-			line.Add("controls: " + string.Join(" ", controls.Where(c => GameObject.Find(c))));
+			line.Add("controls: " + string.Join(" ", Scenes.controlRects.Keys.Where(c => GameObject.Find(c))));
 			line.Add($"fade {Math.Max(CameraControl.currentAlpha, 0):0.00}, exit {(GameLogic.exitActive ? "open" : "closed")}");
 		}
 
