@@ -36,7 +36,8 @@ public class CameraControl : MonoBehaviour
 	   loadLevel = false;
 	
 	   myTransform = transform;
-	   rumbleLength = rumbleSound.length;
+	   if (rumbleSound)
+	      rumbleLength = rumbleSound.length;
 	   quakeWait = Random.Range(30f,120f);
 	   fadeQuad = transform.Find("Fade").gameObject;
 	   // Every scene starts fully black and fades in.

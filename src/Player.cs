@@ -331,6 +331,13 @@ public class Player : MonoBehaviour {
 				}
 			}
 			
+			if (newTileScript)
+			{
+				oldTileScipt = newTileScript;
+			}
+			
+			newTileScript = rayHit.transform.gameObject.GetComponent<TileScript>();
+			
 			if (oldTileScipt)
 			{
 				// Staying on the same tile must not call StepOff, or fall tiles would drop
@@ -342,13 +349,6 @@ public class Player : MonoBehaviour {
 				
 				oldTileScipt = null;
 			}
-			
-			if (newTileScript)
-			{
-				oldTileScipt = newTileScript;
-			}
-			
-			newTileScript = rayHit.transform.gameObject.GetComponent<TileScript>();
 			
 			if (newTileScript)
 			{

@@ -199,7 +199,7 @@ public class Title : MonoBehaviour
 		// First level is always unlocked
 		levelLocks[0].SetActive(false);
 		
-		// Hide the locks of unlocked levels, disable the colliders of locked ones
+		// Show the locks and disable the colliders of locked levels, the reverse for unlocked ones
 		for (i=1; i<levelLocks.Length; i++)
 		{
 			// A stored value n unlocks levels 0..n-1; locked ones lose their collider so they
@@ -207,9 +207,11 @@ public class Title : MonoBehaviour
 			if (i >= PlayerPrefs.GetInt(difficultySelected))
 			{
 				levelCollider[i].enabled = false;
+				levelLocks[i].SetActive(true);
 			}
 			else
 			{
+				levelCollider[i].enabled = true;
 				levelLocks[i].SetActive(false);
 			}
 		}

@@ -20,7 +20,9 @@ public class FrontEndTests : GameTest
 	{
 		Start(("Tutorial", 16));
 		Assert.Contains("open: Tutorial VeryEasy |", Run("click Play"));
-		Assert.Contains("menu: LevelSelect,", Run("click VeryEasy"));
+		Assert.Contains("menu: LevelSelect, open: 01 Back |", Run("click VeryEasy"));
+		// The locks and colliders of the tier seen before give way to this tier's.
+		Assert.Contains("menu: LevelSelect, open: 01 02 03 04 05 06 07 08 09 10 11 12 13 14 15 Back |", Run("click Back", "click Tutorial"));
 	}
 
 	[Fact]

@@ -33,7 +33,7 @@ public class LevelTests : GameTest
 	public void AxesAndTheStickWalkTurnAndStepTiles ()
 	{
 		Play("01");
-		Assert.Contains("player (0.00, 1.00, -1.65) heading 0 Walk | controls: JoystickControl JoystickButton | fade 0.00, exit closed | sounds: stepOn stepOn stepOff", Run("axis Vertical 1", "wait 1"));
+		Assert.Contains("player (0.00, 1.00, -1.65) heading 0 Walk | controls: JoystickControl JoystickButton | fade 0.00, exit closed | sounds: stepOn stepOff stepOn", Run("axis Vertical 1", "wait 1"));
 		Assert.True(Vector3.Distance(Camera.main.transform.position, Find("Target").position + Vector3.up) < 0.6f);
 
 		// Backwards is capped at half speed: 0.75 units a second.
@@ -51,7 +51,7 @@ public class LevelTests : GameTest
 		Run("axis Vertical 1", "wait 1.6", "axis Vertical 0");
 		Assert.Contains("player (0.00, 1.00, -0.75) heading 0 Jump jumping", Run("tap JoystickButton", "wait 0.5"));
 		string line = Run("wait 1.6");
-		Assert.Contains("player (0.00, 1.00, 0.78) heading 0 Idle | controls: JoystickControl JoystickButton | fade 0.00, exit closed | sounds: jump goal land stepOn", line);
+		Assert.Contains("player (0.00, 1.00, 0.78) heading 0 Idle | controls: JoystickControl JoystickButton | fade 0.00, exit closed | sounds: jump goal land stepOff stepOn", line);
 		Assert.Equal(0.5f, player.position.y - Find("Dust").position.y, 3);
 
 		// From further back the jump ends over the gap.
@@ -120,6 +120,13 @@ public class LevelTests : GameTest
 		Assert.True(Moves(Camera.main.transform), "the quake shakes the camera");
 		Run("wait 7");
 		Assert.False(Moves(Camera.main.transform), "the quake lasts as long as the rumble clip");
+
+		// A camera with no rumble clip sets up all the same.
+		Start();
+		System.Action tutorial01 = Application.scenes["Tutorial01"];
+		Application.scenes["Tutorial01"] = () => { tutorial01(); Camera.main.GetComponent<CameraControl>().rumbleSound = null; };
+		Run("wait 3", "click Play", "click Tutorial", "click 01", "wait 3");
+		Assert.Equal(RenderSettings.fogColor, Camera.main.backgroundColor);
 	}
 
 	static bool Moves (Transform camera)

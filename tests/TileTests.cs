@@ -9,7 +9,7 @@ public class TileTests : GameTest
 	public void TilesDropTheSwitchFiresTheLeverRaisesTheBridgeAndMovingTilesCarry ()
 	{
 		Play("02", 3);
-		Assert.Contains("sounds: stepOn stepOn stepOff stepOn stepOff Spikes", Run("axis Vertical 1", "wait 2.6"));
+		Assert.Contains("sounds: stepOn stepOff stepOn stepOff stepOn stepOff Spikes", Run("axis Vertical 1", "wait 2.6"));
 		Assert.True(Find("FallTile").position.y < -3);
 		Assert.InRange(Find("PostTile").position.y, -2, -0.1f);
 		Assert.NotEqual(0, Find("PostTile").eulerAngles.x);

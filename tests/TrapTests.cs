@@ -14,7 +14,7 @@ public class TrapTests : GameTest
 
 		// Standing on Tutorial03's switch: the dart it fires across it flies and kills.
 		Play("03", 3);
-		Assert.Contains("sounds: stepOn Dart Boulder Spikes", Run("axis Vertical 1", "wait 0.8"));
+		Assert.Contains("sounds: stepOn stepOff Dart Boulder Spikes", Run("axis Vertical 1", "wait 0.8"));
 		Run("axis Vertical 0");
 		WaitFor(() => Player.dead, 1.5f);
 
