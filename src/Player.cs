@@ -43,7 +43,7 @@ public class Player : MonoBehaviour {
     private Joystick button;
 	private Joystick leverButton;
 	
-	private TileScript oldTileScipt;
+	private TileScript oldTileScript;
 	private TileScript newTileScript;
 	
 	void Start () 
@@ -333,21 +333,21 @@ public class Player : MonoBehaviour {
 			
 			if (newTileScript)
 			{
-				oldTileScipt = newTileScript;
+				oldTileScript = newTileScript;
 			}
 			
 			newTileScript = rayHit.transform.gameObject.GetComponent<TileScript>();
 			
-			if (oldTileScipt)
+			if (oldTileScript)
 			{
 				// Staying on the same tile must not call StepOff, or fall tiles would drop
 				// underfoot.
-				if (oldTileScipt != newTileScript)
+				if (oldTileScript != newTileScript)
 				{
-					oldTileScipt.StepOff();
+					oldTileScript.StepOff();
 				}
 				
-				oldTileScipt = null;
+				oldTileScript = null;
 			}
 			
 			if (newTileScript)
