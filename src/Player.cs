@@ -23,7 +23,7 @@ public class Player : MonoBehaviour {
 	public GameObject dustParticle;
 
 	private GameObject jumpObject;
-	private GameObject buttonObject;
+	private GameObject leverButtonObject;
 	private Quaternion rotation;
 	private RaycastHit rayHit;
 	private LayerMask layerMask;
@@ -101,10 +101,10 @@ public class Player : MonoBehaviour {
 			jumpObject = button.gameObject;
 			return;
         }
-		else if (!buttonObject)
+		else if (!leverButtonObject)
 		{
-			buttonObject = GameObject.Find ("JoystickButton2");
-			leverButton = buttonObject.GetComponent<Joystick> ();
+			leverButtonObject = GameObject.Find ("JoystickButton2");
+			leverButton = leverButtonObject.GetComponent<Joystick> ();
 			return;
 		}
 		
@@ -183,12 +183,12 @@ public class Player : MonoBehaviour {
 		// input key.
 		if (lever)
 		{
-			buttonObject.SetActive(true);
+			leverButtonObject.SetActive(true);
 			jumpObject.SetActive(false);
 		}
 		else 
 		{
-			buttonObject.SetActive(false);
+			leverButtonObject.SetActive(false);
 			jumpObject.SetActive(true);
 		}
 
