@@ -21,7 +21,7 @@ public class CameraControl : MonoBehaviour
    private Transform targetPosition;
    
    private GameObject fadeQuad;
-   private Material currentColor;
+   private Material fadeMaterial;
 
    private float quakeWait;
    private float startTime;
@@ -42,7 +42,7 @@ public class CameraControl : MonoBehaviour
 	   fadeQuad = transform.Find("Fade").gameObject;
 	   // Every scene starts fully black and fades in.
 	   currentAlpha = 1;
-	   currentColor = fadeQuad.GetComponent<Renderer>().material;
+	   fadeMaterial = fadeQuad.GetComponent<Renderer>().material;
 
        fogColor = new Color(0.04f,0.025f,0.01f,1.0f);
 	   
@@ -72,7 +72,7 @@ public class CameraControl : MonoBehaviour
 		    { 
 		       // At 0.5 per second a fade from clear to black takes two seconds.
 		       currentAlpha += Time.deltaTime*0.5f;
-               currentColor.color = new Color(0,0,0,currentAlpha);	   
+               fadeMaterial.color = new Color(0,0,0,currentAlpha);	   
 		    }
 		    else
 		    {
@@ -88,7 +88,7 @@ public class CameraControl : MonoBehaviour
 		   if (currentAlpha > 0 && wait > 0.5f)
 		   {
 	         currentAlpha -= Time.deltaTime*0.5f;
-             currentColor.color = new Color(0,0,0,currentAlpha);
+             fadeMaterial.color = new Color(0,0,0,currentAlpha);
 		   }
 	     }
 	 }
@@ -116,7 +116,7 @@ public class CameraControl : MonoBehaviour
 		      if (currentAlpha > 0 && wait > 0.5f)
 		      {
 	            currentAlpha -= Time.deltaTime*0.5f;
-                currentColor.color = new Color(0,0,0,currentAlpha);
+                fadeMaterial.color = new Color(0,0,0,currentAlpha);
 		      }	
 	       }
 	       else
@@ -124,7 +124,7 @@ public class CameraControl : MonoBehaviour
 		      if (currentAlpha < 1.0f)
 		      {
 		         currentAlpha += Time.deltaTime*0.5f;
-                 currentColor.color = new Color(0,0,0,currentAlpha); 	  
+                 fadeMaterial.color = new Color(0,0,0,currentAlpha); 	  
 		      }				
 				// While dead or on the lift the camera freezes and fades out, and neither quakes
 				// nor shakes start.
