@@ -145,7 +145,7 @@ public class TileScript : MonoBehaviour
 		case TileType.Post:
 			if (falling)
 			{
-				myTransform.Translate (-Vector3.up * Time.deltaTime * 1, Space.World);
+				myTransform.Translate (-Vector3.up * Time.deltaTime, Space.World);
 				myTransform.Rotate (new Vector3(5, 5, 5) * Time.deltaTime);
 				
 				if (myTransform.position.y <= -10) 

@@ -147,7 +147,7 @@ public class Trap : MonoBehaviour {
 
 				// Rotation is per frame, not scaled by deltaTime, so swing speed follows frame
 				// rate; wait (1 to 2) is the degrees per frame here.
-				myTransform.Rotate(Vector3.forward * dir * wait * 1);
+				myTransform.Rotate(Vector3.forward * dir * wait);
 			}
 
 			break;
