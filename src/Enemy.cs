@@ -37,8 +37,8 @@ public class Enemy : MonoBehaviour
 	         wait = 1;
 	         mesh = transform.Find("Spider");
 	         myTransform.Rotate(Vector3.forward*Random.Range(0,360));
-		  // dir 1 starts the spider low and it climbs toward 3; any other value starts it high and
-		  // it drops toward 1.
+		  // dir 1 starts the spider high at 3, from where it drops; any other value starts it low at
+		  // 1, from where it climbs.
 		  if (dir == 1)
               myTransform.position = new Vector3(myTransform.position.x, 3, myTransform.position.z);	
 	      else

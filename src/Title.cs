@@ -56,7 +56,8 @@ public class Title : MonoBehaviour
 		          PlayerPrefs.GetInt("Hard") +
 		          PlayerPrefs.GetInt("VeryHard");
 		
-		// 96 is six tiers of 16 levels; e.g. 17 gives 17.7, rounded up to 18%.
+		// 96 is six tiers at their top stored value of 16, all 15 levels cleared; e.g. 17 gives
+		// 17.7, rounded up to 18%.
 		percent = percent / 96 * 100;
 		percent = Mathf.Ceil (percent);
 		
