@@ -40,7 +40,7 @@ public class Player : MonoBehaviour {
 	
 	private Rigidbody body;
 	private Joystick control;
-    private Joystick button;
+    private Joystick jumpButton;
 	private Joystick leverButton;
 	
 	private TileScript oldTileScript;
@@ -95,10 +95,10 @@ public class Player : MonoBehaviour {
             control = GameObject.Find ("JoystickControl").GetComponent<Joystick> ();
 			return;
 		}
-		else if (!button)
+		else if (!jumpButton)
 		{
-            button = GameObject.Find("JoystickButton").GetComponent<Joystick>();
-			jumpObject = button.gameObject;
+            jumpButton = GameObject.Find("JoystickButton").GetComponent<Joystick>();
+			jumpObject = jumpButton.gameObject;
 			return;
         }
 		else if (!leverButtonObject)
@@ -243,7 +243,7 @@ public class Player : MonoBehaviour {
 					lever = null;
 				}
 			}
-			else if (button.tapCount > 0 || Input.GetKeyDown ("l"))
+			else if (jumpButton.tapCount > 0 || Input.GetKeyDown ("l"))
 			{
 				isJumping = true;
 				jumpCount = 0;
